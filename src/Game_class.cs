@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using cn.sharesdk.unity3d;
 
 /// <summary>
 /// Drives one round: spawns the rocket or rockets for GMode, moves the camera, tracks progress,
@@ -187,7 +188,7 @@ public class Game_class : MonoBehaviour {
             case KTPlayLeaderboard.KTLeaderboardCallbackParams.KTLeaderboardEvent.REPORT_SCORE_SUCCESS:
                 BelvalixTools.showToast("分数已提交排行榜");
                 break;
-            case KTPlayLeaderboard.KTLeaderboardCallbackParams.KTLeaderboardEvent.KTLeaderboardError:
+            case KTPlayLeaderboard.KTLeaderboardCallbackParams.KTLeaderboardEvent.KTLBEventError:
                 KTError err1 = LeaderboardCallbackParams.playError;
                 break;
         }
@@ -318,7 +319,7 @@ public class Game_class : MonoBehaviour {
 		// Removes a tile about two units below the camera once the camera is above y 2.
 		if(t1>2){
 			if(bgarr[t1-3]!=null){
-				GameObject g2=(GameObject)bgarr[t1-2];
+				GameObject g2=(GameObject)bgarr[t1-3];
 				NGUITools.Destroy(g2);
 			}
 		}
@@ -336,6 +337,7 @@ public class Game_class : MonoBehaviour {
 		isPause = true;
 		isClick =true;
 		isShenli=false;
+		bfb=0f;
 		if(GMode=="ds"||GMode=="dskl"||GMode=="dsnl"||GMode=="dsklnl"){
 			//初始化单手模式
 			fj= ((GameObject)Instantiate(Resources.Load("fj"))).GetComponent<fj_class>();
@@ -584,12 +586,12 @@ public class Game_class : MonoBehaviour {
 
         switch (AccountManagerCallbackParams.accountManagerEventResult) {
 
-            case KTAccountManager.KTAccountManagerCallbackParams.KTAccountManagerEvent.LOGIN_SUCCESS:
+            case KTAccountManager.KTAccountManagerCallbackParams.KTAccountManagerEvent.KTAccountManagerEventLoggedIn:
                 KTUser myTestLoginUser = AccountManagerCallbackParams.oneUser;
                 BelvalixTools.showToast("登录成功");
                 break;
 
-            case KTAccountManager.KTAccountManagerCallbackParams.KTAccountManagerEvent.KTAccountManagerError:
+            case KTAccountManager.KTAccountManagerCallbackParams.KTAccountManagerEvent.KTAccountManagerEventError:
                 KTError err = AccountManagerCallbackParams.playError;
                 Debug.Log("KTPlayParams.OnKTPlayError::::   code:" + err.code + "    description:" + err.description);
                 Debug.Log("[requestInfo] userId = " + AccountManagerCallbackParams.userId);
