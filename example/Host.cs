@@ -98,7 +98,7 @@ public static class Host
 		return Obj(name, parent).AddComponent<T>();
 	}
 
-	private static GameObject Buttons(GameObject panel, MonoBehaviour target, float x0, float dx, params string[] methods)
+	private static GameObject AddButtons(GameObject panel, MonoBehaviour target, float x0, float dx, params string[] methods)
 	{
 		for (int i = 0; i < methods.Length; i++) Obj(methods[i], panel, x0 + dx * i).AddComponent<Button>().target = target;
 		return panel;
@@ -134,12 +134,12 @@ public static class Host
 			var start = Add<start_mian>("start");
 			start.sss = Obj("sss", start.gameObject);
 			start.dskls = Obj("dskls", start.gameObject);
-			Buttons(start.gameObject, start, 0f, 0f, "ds_click", "ss_click", "dskn_click", "nl_click", "ph_click", "tc_click");
+			AddButtons(start.gameObject, start, 0f, 0f, "ds_click", "ss_click", "dskn_click", "nl_click", "ph_click", "tc_click");
 		};
 		Engine.scenes["laili"] = () =>
 		{
 			var laili = Add<laili_main>("laili");
-			Buttons(laili.gameObject, laili, 0f, 0f, "dsnl_click", "ssnl_click", "dsklnl_click", "go_home");
+			AddButtons(laili.gameObject, laili, 0f, 0f, "dsnl_click", "ssnl_click", "dsklnl_click", "go_home");
 		};
 		Engine.scenes["game"] = () =>
 		{
@@ -151,9 +151,9 @@ public static class Host
 			game.dumiao = SoundLabel("dumiao", ui);
 			game.baifengbi = SoundLabel("baifengbi", ui);
 			game.zd = Obj("zd").transform;
-			game.dsp = Buttons(Obj("dsp", ui), game, 0f, 0f, "ds1_click", "ds2_click", "ds3_click");
+			game.dsp = AddButtons(Obj("dsp", ui), game, 0f, 0f, "ds1_click", "ds2_click", "ds3_click");
 			game.dsbtn = game.dsp.transform.Cast<Transform>().ToArray();
-			game.ssp = Buttons(Obj("ssp", ui), game, -270f, 180f, "ss11_click", "ss12_click", "ss21_click", "ss22_click");
+			game.ssp = AddButtons(Obj("ssp", ui), game, -270f, 180f, "ss11_click", "ss12_click", "ss21_click", "ss22_click");
 			game.gop = Obj("gop", ui);
 			var panel = game.gop.AddComponent<gop_mian>();
 			panel.cg_lab = Add<UILabel>("cg_lab", game.gop);
@@ -161,7 +161,7 @@ public static class Host
 			panel.cj_lab = Add<UILabel>("cj_lab", game.gop);
 			panel.new_lab = Add<UILabel>("new_lab", game.gop);
 			panel.mode_lab = Add<UILabel>("mode_lab", game.gop);
-			Buttons(game.gop, game, 0f, 0f, "reStart", "goHome", "shareGame", "paiHang", "bbs_click", "go_more");
+			AddButtons(game.gop, game, 0f, 0f, "reStart", "goHome", "shareGame", "paiHang", "bbs_click", "go_more");
 			game.morebtn = GameObject.Find("go_more").AddComponent<UISprite>();
 		};
 		Engine.scenes["paihang"] = () =>
@@ -170,8 +170,8 @@ public static class Host
 			ph.titlelab = Add<UILabel>("titlelab", ph.gameObject);
 			ph.tiplab = Add<UILabel>("tiplab", ph.gameObject);
 			Add<UIGrid>("Grid", Add<UIPanel>("Scroll View", ph.gameObject).gameObject);
-			Buttons(ph.gameObject, ph, -200f, 400f, "zuo_click", "you_click");
-			Buttons(ph.gameObject, ph, 0f, 0f, "home_click", "shrae_click");
+			AddButtons(ph.gameObject, ph, -200f, 400f, "zuo_click", "you_click");
+			AddButtons(ph.gameObject, ph, 0f, 0f, "home_click", "shrae_click");
 		};
 		Engine.AddPrefab("fj", () => Rocket<fj_class>("fj", 3));
 		Engine.AddPrefab("sfj", () => Rocket<sfj_class>("sfj", 2));

@@ -90,14 +90,14 @@ public static class KTAccountManager
 
 public static class KTPlayLeaderboard
 {
-	private static string File(string leaderboardId) { return Path.Combine(Application.persistentDataPath, "ktplay_" + leaderboardId + ".tsv"); }
+	private static string BoardFile(string leaderboardId) { return Path.Combine(Application.persistentDataPath, "ktplay_" + leaderboardId + ".tsv"); }
 
 	private static double Score(KTUser row) { return double.Parse(row.score, CultureInfo.InvariantCulture); }
 
 	/// <summary>The timed boards rank the lowest first, the endurance boards (nl) the highest.</summary>
 	private static List<KTUser> Rows(string leaderboardId)
 	{
-		var rows = !System.IO.File.Exists(File(leaderboardId)) ? new List<KTUser>() : System.IO.File.ReadAllLines(File(leaderboardId))
+		var rows = !File.Exists(BoardFile(leaderboardId)) ? new List<KTUser>() : File.ReadAllLines(BoardFile(leaderboardId))
 			.Where(l => l.Trim() != string.Empty).Select(l => l.Split('\t'))
 			.Select(f => new KTUser { userId = f[0], nickname = f[0], score = f[1], headerUrl = f.Length > 2 ? f[2] : string.Empty }).ToList();
 		return (leaderboardId.Contains("nl") ? rows.OrderByDescending(Score) : rows.OrderBy(Score)).ToList();
@@ -118,7 +118,7 @@ public static class KTPlayLeaderboard
 		if (mine == null) rows.Add(new KTUser { nickname = user.nickname, score = score.ToString(), headerUrl = user.headerUrl });
 		else if (leaderboardId.Contains("nl") ? score > Score(mine) : score < Score(mine)) mine.score = score.ToString();
 		Directory.CreateDirectory(Application.persistentDataPath);
-		System.IO.File.WriteAllLines(File(leaderboardId), rows.Select(r => r.nickname + "\t" + r.score + "\t" + r.headerUrl));
+		File.WriteAllLines(BoardFile(leaderboardId), rows.Select(r => r.nickname + "\t" + r.score + "\t" + r.headerUrl));
 		KTPlay.Answer(behaviour, callback, new KTEvent { result = "REPORT_SCORE_SUCCESS", leaderboardId = leaderboardId });
 	}
 
