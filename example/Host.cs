@@ -85,11 +85,11 @@ public static class Host
 		Console.WriteLine(">");
 	}
 
-	private static GameObject Obj(string name, GameObject parent = null, float x = 0f, float y = 0f)
+	private static GameObject Obj(string name, GameObject parent = null, float x = 0f)
 	{
 		var g = new GameObject(name);
 		if (parent != null) g.transform.parent = parent.transform;
-		g.transform.localPosition = new Vector3(x, y, 0f);
+		g.transform.localPosition = new Vector3(x, 0f, 0f);
 		return g;
 	}
 
@@ -143,7 +143,7 @@ public static class Host
 		};
 		Engine.scenes["game"] = () =>
 		{
-			var camera = Obj("Main Camera", null, 0f, 0f);
+			var camera = Obj("Main Camera");
 			camera.AddComponent<Camera>();
 			camera.AddComponent<AudioSource>();
 			var game = camera.AddComponent<Game_class>();
