@@ -14,7 +14,7 @@ using UnityEngine;
 
 public class KTUser
 {
-	public string userId, nickname, score, headerUrl;
+	public string nickname, score, headerUrl;
 }
 
 public class KTError
@@ -64,7 +64,7 @@ public static class KTAccountManager
 	{
 		var nickname = Environment.GetEnvironmentVariable("KTPLAY_NICKNAME") ?? "Player";
 		Console.WriteLine("[ktplay] login view: " + nickname + " logs in");
-		user = new KTUser { userId = nickname, nickname = nickname, headerUrl = string.Empty };
+		user = new KTUser { nickname = nickname, headerUrl = string.Empty };
 		KTPlay.Answer(behaviour, callback, new KTEvent { result = "KTAccountManagerEventLoggedIn", user = user });
 	}
 
@@ -83,7 +83,7 @@ public static class KTAccountManager
 			accountManagerEventResult = Enum.Parse<KTAccountManagerEvent>(e.result);
 			oneUser = e.user;
 			playError = e.error;
-			userId = e.user == null ? null : e.user.userId;
+			userId = e.user == null ? null : e.user.nickname;
 		}
 	}
 }
@@ -99,7 +99,7 @@ public static class KTPlayLeaderboard
 	{
 		var rows = !File.Exists(BoardFile(leaderboardId)) ? new List<KTUser>() : File.ReadAllLines(BoardFile(leaderboardId))
 			.Where(l => l.Trim() != string.Empty).Select(l => l.Split('\t'))
-			.Select(f => new KTUser { userId = f[0], nickname = f[0], score = f[1], headerUrl = f.Length > 2 ? f[2] : string.Empty }).ToList();
+			.Select(f => new KTUser { nickname = f[0], score = f[1], headerUrl = f.Length > 2 ? f[2] : string.Empty }).ToList();
 		return (leaderboardId.Contains("nl") ? rows.OrderByDescending(Score) : rows.OrderBy(Score)).ToList();
 	}
 
