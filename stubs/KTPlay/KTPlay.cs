@@ -95,12 +95,14 @@ public static class KTPlayLeaderboard
 	private static double Score(KTUser row) { return double.Parse(row.score, CultureInfo.InvariantCulture); }
 
 	/// <summary>The timed boards rank the lowest first, the endurance boards (nl) the highest.</summary>
+	private static bool HighestFirst(string leaderboardId) { return leaderboardId.Contains("nl"); }
+
 	private static List<KTUser> Rows(string leaderboardId)
 	{
 		var rows = !File.Exists(BoardFile(leaderboardId)) ? new List<KTUser>() : File.ReadAllLines(BoardFile(leaderboardId))
 			.Where(l => l.Trim() != string.Empty).Select(l => l.Split('\t'))
 			.Select(f => new KTUser { nickname = f[0], score = f[1], headerUrl = f.Length > 2 ? f[2] : string.Empty }).ToList();
-		return (leaderboardId.Contains("nl") ? rows.OrderByDescending(Score) : rows.OrderBy(Score)).ToList();
+		return (HighestFirst(leaderboardId) ? rows.OrderByDescending(Score) : rows.OrderBy(Score)).ToList();
 	}
 
 	/// <summary>Needs a login; keeps the player's best.</summary>
@@ -116,8 +118,7 @@ public static class KTPlayLeaderboard
 		var rows = Rows(leaderboardId);
 		var mine = rows.FirstOrDefault(r => r.nickname == user.nickname);
 		if (mine == null) rows.Add(new KTUser { nickname = user.nickname, score = score.ToString(), headerUrl = user.headerUrl });
-		else if (leaderboardId.Contains("nl") ? score > Score(mine) : score < Score(mine)) mine.score = score.ToString();
-		Directory.CreateDirectory(Application.persistentDataPath);
+		else if (HighestFirst(leaderboardId) ? score > Score(mine) : score < Score(mine)) mine.score = score.ToString();
 		File.WriteAllLines(BoardFile(leaderboardId), rows.Select(r => r.nickname + "\t" + r.score + "\t" + r.headerUrl));
 		KTPlay.Answer(behaviour, callback, new KTEvent { result = "REPORT_SCORE_SUCCESS", leaderboardId = leaderboardId });
 	}

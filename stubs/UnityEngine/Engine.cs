@@ -157,7 +157,7 @@ namespace UnityEngine
 		/// <summary>The first step runs at once, as in Unity; the rest once a frame.</summary>
 		public void StartCoroutine(IEnumerator routine)
 		{
-			if (routine.MoveNext()) Engine.routines.Add(Tuple.Create(this, routine));
+			if (Engine.Step(routine)) Engine.routines.Add(Tuple.Create(this, routine));
 		}
 
 		public static void print(object message)
@@ -203,7 +203,7 @@ namespace UnityEngine
 			foreach (var b in live.Where(b => !b.destroyed && b.gameObject.activeInHierarchy)) Send(b, "Update");
 			foreach (var r in routines.ToList())
 			{
-				if (r.Item1.destroyed || !Step(r.Item1, r.Item2)) routines.Remove(r);
+				if (r.Item1.destroyed || !Step(r.Item2)) routines.Remove(r);
 			}
 			foreach (var t in timers.Where(t => t.Item3 <= Time.time).ToList())
 			{
@@ -284,7 +284,8 @@ namespace UnityEngine
 			g.transform.parent = null;
 		}
 
-		private static bool Step(MonoBehaviour owner, IEnumerator routine)
+		/// <summary>One step of a coroutine; an exception is logged and ends it, as in Unity.</summary>
+		internal static bool Step(IEnumerator routine)
 		{
 			try { return routine.MoveNext(); }
 			catch (Exception e) { Debug.Log(e); return false; }

@@ -30,7 +30,6 @@ namespace UnityEngine
 		{
 			var prefs = Read();
 			prefs[key] = value;
-			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllLines(file, prefs.Select(kv => kv.Key + "=" + kv.Value.ToString("R", CultureInfo.InvariantCulture)));
 		}
 	}
@@ -42,13 +41,15 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		/// <summary>The setting UNITY_DATA_PATH, else ~/.local/share/rocket-game.</summary>
+		/// <summary>The setting UNITY_DATA_PATH, else ~/.local/share/rocket-game; the folder exists, as on a device.</summary>
 		public static string persistentDataPath
 		{
 			get
 			{
-				return Environment.GetEnvironmentVariable("UNITY_DATA_PATH") ??
+				var path = Environment.GetEnvironmentVariable("UNITY_DATA_PATH") ??
 					Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "rocket-game");
+				Directory.CreateDirectory(path);
+				return path;
 			}
 		}
 
@@ -66,7 +67,6 @@ namespace UnityEngine
 		/// <summary>There is no renderer: the screenshot is a blank 1x1 image.</summary>
 		internal static void WriteScreenshot(string filename)
 		{
-			Directory.CreateDirectory(persistentDataPath);
 			File.WriteAllBytes(Path.Combine(persistentDataPath, filename),
 				Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC"));
 		}
