@@ -1,4 +1,6 @@
 using UnityEngine;
+using System.Collections;
+using cn.sharesdk.unity3d;
 
 public class BelvalixTools {
 	
@@ -77,6 +79,14 @@ public class BelvalixTools {
 				jo.Call("createKJ");
 			}
 		}
+	}
+	
+	/// <summary>
+	/// Opens the share menu at the end of the frame, once CaptureScreenshot has written the image.
+	/// </summary>
+	public static IEnumerator showShareMenu(Hashtable content, ShareResultEvent resultEvent){
+		yield return new WaitForEndOfFrame();
+		ShareSDK.showShareMenu(null, content, 100, 100, MenuArrowDirection.Up, resultEvent);
 	}
 	
 	public static void getPingLun(){

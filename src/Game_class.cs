@@ -190,6 +190,7 @@ public class Game_class : MonoBehaviour {
                 break;
             case KTPlayLeaderboard.KTLeaderboardCallbackParams.KTLeaderboardEvent.KTLBEventError:
                 KTError err1 = LeaderboardCallbackParams.playError;
+                BelvalixTools.showToast("description:" + err1.description);
                 break;
         }
     }
@@ -318,7 +319,7 @@ public class Game_class : MonoBehaviour {
 		
 		// Removes a tile about two units below the camera once the camera is above y 2.
 		if(t1>2){
-			if(bgarr[t1-3]!=null){
+			if((GameObject)bgarr[t1-3]!=null){
 				GameObject g2=(GameObject)bgarr[t1-3];
 				NGUITools.Destroy(g2);
 			}
@@ -413,7 +414,7 @@ public class Game_class : MonoBehaviour {
 		// a fresh list.
 		if(bgarr!=null){
 			for(int i=0;i<bgarr.Count;i++){
-				if(bgarr[i]!=null){
+				if((GameObject)bgarr[i]!=null){
 					NGUITools.Destroy((GameObject)bgarr[i]);
 				}
 			}
@@ -499,8 +500,8 @@ public class Game_class : MonoBehaviour {
 		}
 		
 		// The screenshot is written under persistentDataPath, which the "image" entry reads.
-		// Capture finishes at the end of the frame, so the file may not exist yet when the menu
-		// opens.
+		// Capture finishes at the end of the frame, so the menu opens then, once the file is
+		// written.
 		Application.CaptureScreenshot("Sceenshot.png");
 		
 		Hashtable content = new Hashtable();
@@ -516,7 +517,7 @@ public class Game_class : MonoBehaviour {
 
         ShareResultEvent resultEvent = new ShareResultEvent(ShareResultHandler);
         //使用快捷分享
-        ShareSDK.showShareMenu(null, content, 100, 100, MenuArrowDirection.Up, resultEvent);
+        StartCoroutine(BelvalixTools.showShareMenu(content, resultEvent));
 	}
 	
 	private void ShareResultHandler(ResponseState state, PlatformType type, Hashtable shareInfo, Hashtable error, bool end)
@@ -541,7 +542,6 @@ public class Game_class : MonoBehaviour {
 	}
 	
 	public void paiHang(){
-		Umeng.Analytics.Event("ph");
 		if (KTPlay.IsEnabled ()) {
 			bool isLogin=KTAccountManager.IsLoggedIn();
 			if(isLogin){

@@ -4,7 +4,7 @@ using Umeng;
 public class UmengManager : MonoBehaviour
 {
 	/// <summary>
-	/// Flips on every pause callback, so the callbacks must alternate between pause and resume.
+	/// The pause state that the platform last reported.
 	/// </summary>
 	bool isPause=true;
 	void Awake()
@@ -12,13 +12,13 @@ public class UmengManager : MonoBehaviour
 		DontDestroyOnLoad(transform.gameObject);
 		Analytics.onResume(Analytics.AppKey, Analytics.ChannelId);
 	}
-	void OnApplicationPause(){
+	void OnApplicationPause(bool pauseStatus){
+		isPause=pauseStatus;
 		if(isPause){
 			Analytics.onPause();
 		}else{
 			Analytics.onResume(Analytics.AppKey, Analytics.ChannelId);
 		}
-		isPause=!isPause;
 	}
 	void OnApplicationQuit(){
 		Analytics.onKillProcess();

@@ -62,6 +62,10 @@ public class ph_mian : MonoBehaviour {
 		Debug.Log("||||||onLeaderboard||||"+kTLeaderboardCallbackParams.leaderboardId+kTLeaderboardCallbackParams.leaderboardEventResult);
 		switch (kTLeaderboardCallbackParams.leaderboardEventResult) {
 		case KTPlayLeaderboard.KTLeaderboardCallbackParams.KTLeaderboardEvent.KTLBEventGlobalDataReceived:
+			// A reply for a board that the player has left since is dropped.
+			if(kTLeaderboardCallbackParams.leaderboardId!=phid[curid]){
+				break;
+			}
 			KTPlayLeaderboard.KTLeaderboardPaginator leaderboard=kTLeaderboardCallbackParams.globalLeaderboardPaginator;
 			System.Collections.ArrayList items=leaderboard.items;
 			int itemCount=items.Count;
@@ -88,7 +92,7 @@ public class ph_mian : MonoBehaviour {
 					string cj_score=user.score;
 					labs[2].text=cj_score;
 					// The avatar downloads in a coroutine. The row shows without it until then,
-					// and on error the texture is left unchanged.
+					// and on error, or when the row is gone by then, the texture is left unchanged.
 					setHander(user.headerUrl,item_gb.GetComponentInChildren<UITexture>());
 					
 				}				
@@ -116,7 +120,7 @@ public class ph_mian : MonoBehaviour {
 		yield return wwwTexture;  
 		if (wwwTexture.error != null)
 			Debug.Log("error :" + wwwTexture.error);
-		else
+		else if (hander != null)
 		{
 			hander.mainTexture=wwwTexture.texture;
 		}
@@ -152,7 +156,7 @@ public class ph_mian : MonoBehaviour {
 		content["site"] ="小快手冲冲冲";
 		content["musicUrl"] = string.Empty;
  		ShareResultEvent et = new ShareResultEvent(ShareResultHandler);
-	    ShareSDK.showShareMenu(null, content, 100, 100, MenuArrowDirection.Up, et);	
+	    StartCoroutine(BelvalixTools.showShareMenu(content, et));	
 	}	
 	/// <summary>
 	/// Only logs the outcome. States other than success and failure are ignored.

@@ -32,7 +32,9 @@ public class JobTests
 	{
 		using (var p = new Player())
 		{
-			var session = p.Do("wait 2", "pause", "resume", "nl_click", "pause", "go_home", "tc_click");
+			// A resume that no pause came before still reports a resume.
+			Assert.Contains("onResume", p.Do("wait 2", "resume"));
+			var session = p.Do("pause", "resume", "nl_click", "pause", "go_home", "tc_click");
 			Assert.Matches("onPause(.|\n)*onResume(.|\n)*scene laili(.|\n)*onPause(.|\n)*Event tc\n(.|\n)*onKillProcess", session);
 		}
 	}
@@ -265,9 +267,8 @@ public class JobTests
 			p.Do("wait 2", "ph_click", "ph_click");
 			var first = p.Do("shrae_click");
 			Assert.Contains("[share] menu: 我在玩休闲小清新虐心游戏《小快手冲冲冲》，我终于上榜了 点击下载：http://a.app.qq.com", first);
-			Assert.Contains("fail! error code = -1", first);
-			Assert.True(File.Exists(Path.Combine(p.Data, "Sceenshot.png")));
-			Assert.Matches("share result :\n\\{.*\"site\":\"小快手冲冲冲\"", p.Do("shrae_click"));
+			// The menu waits for the screenshot, so a fresh data folder shares it too.
+			Assert.Matches("share result :\n\\{.*\"site\":\"小快手冲冲冲\"", first);
 			p.Do("home_click", "ds_click");
 			p.Miss();
 			p.Do("wait 1.2");

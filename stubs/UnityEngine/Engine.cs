@@ -201,10 +201,7 @@ namespace UnityEngine
 				Send(b, "Start");
 			}
 			foreach (var b in live.Where(b => !b.destroyed && b.gameObject.activeInHierarchy)) Send(b, "Update");
-			foreach (var r in routines.ToList())
-			{
-				if (r.Item1.destroyed || !Step(r.Item2)) routines.Remove(r);
-			}
+			Resume(false);
 			foreach (var t in timers.Where(t => t.Item3 <= Time.time).ToList())
 			{
 				timers.Remove(t);
@@ -215,6 +212,7 @@ namespace UnityEngine
 			doomed.Clear();
 			foreach (var file in screenshots) Application.WriteScreenshot(file);
 			screenshots.Clear();
+			Resume(true);
 			if (pendingLevel != null) LoadLevel(pendingLevel);
 		}
 
@@ -282,6 +280,15 @@ namespace UnityEngine
 			g.components.ForEach(c => c.destroyed = true);
 			objects.Remove(g);
 			g.transform.parent = null;
+		}
+
+		/// <summary>Steps the coroutines that wait for the end of the frame, or the others.</summary>
+		private static void Resume(bool endOfFrame)
+		{
+			foreach (var r in routines.Where(r => (r.Item2.Current is WaitForEndOfFrame) == endOfFrame).ToList())
+			{
+				if (r.Item1.destroyed || !Step(r.Item2)) routines.Remove(r);
+			}
 		}
 
 		/// <summary>One step of a coroutine; an exception is logged and ends it, as in Unity.</summary>

@@ -94,6 +94,9 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>A coroutine that yields it resumes at the end of the frame, after the screenshots are written.</summary>
+	public class WaitForEndOfFrame { }
+
 	public class Texture { }
 	public class Texture2D : Texture { }
 	public class AudioClip { }
