@@ -124,6 +124,7 @@ public class ph_mian : MonoBehaviour {
 		{
 			hander.mainTexture=wwwTexture.texture;
 		}
+		wwwTexture.Dispose();
 	}
 	public void zuo_click(){
 		// Adding Length before subtracting keeps the index non-negative: with 6 modes, 0 goes to 5

@@ -73,7 +73,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Reads a file:// or http(s) URL; error is null on success, else the reason.</summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		private static readonly HttpClient http = new HttpClient();
 		public readonly string error;
@@ -92,6 +92,9 @@ namespace UnityEngine
 				error = (e.InnerException ?? e).Message;
 			}
 		}
+
+		/// <summary>Nothing native is held here, so there is nothing to release.</summary>
+		public void Dispose() { }
 	}
 
 	/// <summary>A coroutine that yields it resumes at the end of the frame, after the screenshots are written.</summary>
