@@ -67,7 +67,7 @@ public class ph_mian : MonoBehaviour {
 				break;
 			}
 			KTPlayLeaderboard.KTLeaderboardPaginator leaderboard=kTLeaderboardCallbackParams.globalLeaderboardPaginator;
-			System.Collections.ArrayList items=leaderboard.items;
+			ArrayList items=leaderboard.items;
 			int itemCount=items.Count;
 			Debug.Log("||||||onLeaderboard||||"+itemCount);
 			// Rows are cleared only when data arrives. On error, the old rows and the loading tip
@@ -89,11 +89,10 @@ public class ph_mian : MonoBehaviour {
 					UILabel[] labs=item_gb.GetComponentsInChildren<UILabel>();
 					labs[0].text=(i+1).ToString();
 					labs[1].text=user.nickname;
-					string cj_score=user.score;
-					labs[2].text=cj_score;
+					labs[2].text=user.score;
 					// The avatar downloads in a coroutine. The row shows without it until then,
 					// and on error, or when the row is gone by then, the texture is left unchanged.
-					setHander(user.headerUrl,item_gb.GetComponentInChildren<UITexture>());
+					setHeader(user.headerUrl,item_gb.GetComponentInChildren<UITexture>());
 					
 				}				
 			}
@@ -111,18 +110,18 @@ public class ph_mian : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	}
-	public void setHander(string str,UITexture hander){
-		StartCoroutine(strToTextrue(str,hander));
+	public void setHeader(string str,UITexture header){
+		StartCoroutine(strToTexture(str,header));
 		
 	}
-	private IEnumerator strToTextrue(string str,UITexture hander){
+	private IEnumerator strToTexture(string str,UITexture header){
 		WWW wwwTexture = new WWW(str);  
 		yield return wwwTexture;  
 		if (wwwTexture.error != null)
 			Debug.Log("error :" + wwwTexture.error);
-		else if (hander != null)
+		else if (header != null)
 		{
-			hander.mainTexture=wwwTexture.texture;
+			header.mainTexture=wwwTexture.texture;
 		}
 		wwwTexture.Dispose();
 	}
@@ -152,7 +151,7 @@ public class ph_mian : MonoBehaviour {
 		content["title"] = shareString + " 点击下载：http://a.app.qq.com/o/simple.jsp?pkgname=com.belvalix.game.xiaohuojian";
 		content["description"] = shareString + " 点击下载：http://a.app.qq.com/o/simple.jsp?pkgname=com.belvalix.game.xiaohuojian";
 		content["url"] = "http://a.app.qq.com/o/simple.jsp?pkgname=com.belvalix.game.xiaohuojian";
-		content["type"] = 1.ToString();
+		content["type"] = "1";
 		content["siteUrl"] = string.Empty;
 		content["site"] ="小快手冲冲冲";
 		content["musicUrl"] = string.Empty;
