@@ -106,16 +106,14 @@ public class Game_class : MonoBehaviour {
 		if(!isNL()){//不是耐力
 			// Progress is height over the goal height. For example miny 3 with dsover 6 gives 50%.
 			// Heights below 0 are clamped to 0%.
-			float newbfb=Mathf.Round((miny/mysc)*100f);
-			if(newbfb<0){
-				newbfb=0f;
+			bfb=Mathf.Round((miny/mysc)*100f);
+			if(bfb<0){
+				bfb=0f;
 			}
-			bfb=newbfb;
-			baifengbi.text = "已完成"+newbfb+"%";
+			baifengbi.text = "已完成"+bfb+"%";
 			// leijiTime is never assigned in this file, so elapsed time is Time.time minus the
 			// time of the first tap.
-			float gnjl=(leijiTime+Time.time)-startTime;
-			gamesrc=gnjl;
+			gamesrc=(leijiTime+Time.time)-startTime;
 			dumiao.text = BelvalixTools.toChenji(gamesrc)+"\"";
 			
 			// Winning needs the lowest rocket past the goal, so both rockets must get there in
@@ -151,9 +149,9 @@ public class Game_class : MonoBehaviour {
 			sfj2.shenli();
 		}
 		// Timed modes keep the lowest time. -1 stands for "no record yet".
-		float tmpint=PlayerPrefs.GetFloat("new"+GMode,-1f);
-		if(tmpint!=-1){
-			PlayerPrefs.SetFloat("new"+GMode,Mathf.Min(tmpint,gamesrc));
+		float best=PlayerPrefs.GetFloat("new"+GMode,-1f);
+		if(best!=-1){
+			PlayerPrefs.SetFloat("new"+GMode,Mathf.Min(best,gamesrc));
 		}else{
 			PlayerPrefs.SetFloat("new"+GMode,gamesrc);
 		}
@@ -230,10 +228,10 @@ public class Game_class : MonoBehaviour {
 				}
             }
 			
-			float tmpint=PlayerPrefs.GetFloat("new"+GMode,-1f);
-			if(tmpint!=-1){
+			float best=PlayerPrefs.GetFloat("new"+GMode,-1f);
+			if(best!=-1){
 				// Endurance keeps the highest distance, where timed modes keep the lowest time.
-				PlayerPrefs.SetFloat("new"+GMode,Mathf.Max(tmpint,myscore));
+				PlayerPrefs.SetFloat("new"+GMode,Mathf.Max(best,myscore));
 			}else{
 				PlayerPrefs.SetFloat("new"+GMode,myscore);
 			}
@@ -260,18 +258,17 @@ public class Game_class : MonoBehaviour {
 				// bfb holds the last rounded progress percentage, so 73% shows as "27%" left.
 				gp.setcjlab("还差"+(100f-bfb)+"%就完成");
 			}else{
-				float myscore=camera.transform.position.y;
-				gp.setcjlab("飞行距离："+Mathf.RoundToInt(myscore*100f).ToString());
+				gp.setcjlab("飞行距离："+Mathf.RoundToInt(camera.transform.position.y*100f));
 			}
 		}
-		float tmpint=PlayerPrefs.GetFloat("new"+GMode,-1f);
-		if(tmpint==-1){
+		float best=PlayerPrefs.GetFloat("new"+GMode,-1f);
+		if(best==-1){
 			gp.setnewlab("无最佳成绩");
 		}else{
 			if(!isNL()){
-				gp.setnewlab("最佳："+BelvalixTools.toChenji(tmpint)+"\"");
+				gp.setnewlab("最佳："+BelvalixTools.toChenji(best)+"\"");
 			}else{
-				gp.setnewlab("最佳："+tmpint+"米");			}
+				gp.setnewlab("最佳："+best+"米");			}
 		}
 		if(GMode=="ds"){
 			if(isShenli){
