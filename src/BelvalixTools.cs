@@ -38,8 +38,7 @@ public class BelvalixTools {
 	/// Converts world units to the shown distance, times 100 and rounded. 1.234 becomes "123".
 	/// </summary>
 	public static string toJuli(float a){
-		string b=Mathf.Round(a*100f).ToString();		
-		return b;
+		return Mathf.Round(a*100f).ToString();
 	}
 	
 	public static void showToast(string str){

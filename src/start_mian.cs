@@ -16,15 +16,15 @@ public class start_mian : MonoBehaviour {
 		// unlocks the mode.
 		float go_sss=PlayerPrefs.GetFloat("newds",-1f);
 		if(go_sss==-1){
-			sss.gameObject.SetActive(true);
+			sss.SetActive(true);
 		}else{
-			sss.gameObject.SetActive(false);
+			sss.SetActive(false);
 		}
 		float go_dskls=PlayerPrefs.GetFloat("newss",-1f);
 		if(go_dskls==-1){
-			dskls.gameObject.SetActive(true);
+			dskls.SetActive(true);
 		}else{
-			dskls.gameObject.SetActive(false);
+			dskls.SetActive(false);
 		}
 		// ShareSDK is set up here, and its callbacks go to the object named Main Camera.
 		ShareSDK.setCallbackObjectName("Main Camera");//设置回调对象，默认为 Main Camera
@@ -59,7 +59,7 @@ public class start_mian : MonoBehaviour {
 	public void ss_click(){
 		// The click event is recorded even when the mode is still locked.
 		Umeng.Analytics.Event("ss");
-		if(sss.gameObject.activeSelf){
+		if(sss.activeSelf){
             showMsg("通关单手模式后解锁");
 			return;
 		}
@@ -69,7 +69,7 @@ public class start_mian : MonoBehaviour {
 	}
 	public void dskn_click(){
 		Umeng.Analytics.Event("dskl");
-		if(dskls.gameObject.activeSelf){
+		if(dskls.activeSelf){
             showMsg("通关双手模式后解锁");
 			return;
 		}
