@@ -1,10 +1,10 @@
-// One test a job of shared/jobs.md, played through the console host, then the rules they rest on.
+// One test for each thing a player does, played through the console host, then the rules they rest on.
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-public class JobTests
+public class GameTests
 {
 	private const string OneHandRecord = "newds=9.5";
 
